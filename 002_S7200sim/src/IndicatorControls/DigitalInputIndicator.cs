@@ -275,6 +275,49 @@ namespace IndicatorControls
             UpdateIndicator();
         }
 
+        public void OnBit1Click(object sender, EventArgs e)
+        {
+            UpdateIndicator();
+        }
+
+        public void OnBit2Click(object sender, EventArgs e)
+        {
+            UpdateIndicator();
+        }
+
+        public void OnBit3Click(object sender, EventArgs e)
+        {
+            UpdateIndicator();
+        }
+
+        public void OnBit4Click(object sender, EventArgs e)
+        {
+            UpdateIndicator();
+        }
+
+        public void OnBit5Click(object sender, EventArgs e)
+        {
+            UpdateIndicator();
+        }
+
+        public void OnBit6Click(object sender, EventArgs e)
+        {
+            UpdateIndicator();
+        }
+
+        public void OnBit7Click(object sender, EventArgs e)
+        {
+            UpdateIndicator();
+        }
+
+        /// <summary>
+        /// Shows the low eight bits of indicatorValue on the lamps.
+        /// </summary>
+        private void UpdateIndicator()
+        {
+            SetBits((byte)(indicatorValue & 0xFF));
+        }
+
         /// <summary>
         /// Shows or hides the base address caption drawn to the left of the eight lamps.
         /// </summary>

@@ -1,0 +1,50 @@
+namespace S7200sim.Properties {
+    
+    
+    /// <summary>
+    ///   A strongly-typed resource class, for looking up localized strings, etc.
+    /// </summary>
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    internal class a {
+        
+        private static global::System.Resources.ResourceManager resourceMan;
+        
+        /// <summary>
+        ///   Returns the cached ResourceManager instance used by this class.
+        /// </summary>
+        internal static global::System.Resources.ResourceManager ResourceManager {
+            get {
+                if (object.ReferenceEquals(resourceMan, null)) {
+                    resourceMan = new global::System.Resources.ResourceManager("S7200sim.Properties.a", typeof(a).Assembly);
+                }
+                return resourceMan;
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap Run {
+            get {
+                return ((global::System.Drawing.Bitmap)(ResourceManager.GetObject("Run")));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap Stop {
+            get {
+                return ((global::System.Drawing.Bitmap)(ResourceManager.GetObject("Stop")));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap delete {
+            get {
+                return ((global::System.Drawing.Bitmap)(ResourceManager.GetObject("delete")));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap Export {
+            get {
+                return ((global::System.Drawing.Bitmap)(ResourceManager.GetObject("Export")));
+            }
+        }
+    }
+}
