@@ -75,3 +75,21 @@ public class FormTests
         Assert.Equal("", box.Text);
     }
 }
+
+public class MainFormTests
+{
+    [Fact]
+    public void MainFormListsPairsAndShowsTraceInItsOutputWindow()
+    {
+        PairRegistryTests.EmptyRegistry().InstallPair("5", "COM15", "COM16");
+        AppSettings.Default.TraceInOutputWindow = true;
+        using (var form = new MainForm())
+        {
+            form.Show();
+            var pair = Assert.Single(((ListView)form.Controls["pairsListView"]).Items.Cast<ListViewItem>());
+            Assert.Equal(new[] { "5", "portname=COM15", "portname=COM16" }, pair.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text));
+            I.nb.TraceEvent(TraceEventType.Information, 0, "main");
+            Assert.Contains("main", form.OwnedForms.OfType<OutputForm>().Single().Controls["TextBox"].Text);
+        }
+    }
+}

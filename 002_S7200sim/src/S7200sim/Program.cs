@@ -13,7 +13,7 @@ namespace S7200sim
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(new OutputForm());
+            Application.Run(new MainForm());
         }
     }
 }
