@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Windows.Forms;
 
 using LocalTracer;
@@ -196,6 +197,15 @@ namespace S7200sim
         /// <param name="e">аргументы события</param>
         private void ExportToolStripButton_Click(object sender, EventArgs e)
         {
+            // Текст окна вывода сохраняется в выбранный файл как простой текст
+            using (var dialog = new SaveFileDialog())
+            {
+                dialog.Filter = "txt files (*.txt)|*.txt|All files (*.*)|*.*";
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    File.WriteAllText(dialog.FileName, textBox.Text);
+                }
+            }
         }
 
         /// <summary>
