@@ -156,8 +156,9 @@ namespace S7200sim
             {
                 if (!pairRegistry.IsNameAvailable(name))
                 {
-                    Trace(TraceEventType.Warning, "Port name {0} is in use", name);
-                    MessageBox.Show(this, string.Format("Port name {0} is in use", name), Text);
+                    var message = string.Format("Port name {0} is in use", name);
+                    Trace(TraceEventType.Warning, "{0}", message);
+                    MessageBox.Show(this, message, Text);
                     return;
                 }
             }
