@@ -38,6 +38,13 @@ public class PairRegistryTests
     }
 
     [Fact]
+    public void RunToolReadsPastAnEmptyLine()
+    {
+        var lines = Com0comRunner.RunTool(new Control(), "/bin/sh", "-c \"echo; echo CNCA1 PortName=COM1\"");
+        Assert.Equal(new[] { "CNCA1 PortName=COM1" }, lines);
+    }
+
+    [Fact]
     public void ComParametersLowerKeysUpperValuesAndSkipOtherPieces()
     {
         var parameters = new ComParameters("PortName=com5,EmuBR=yes,,plain,a=b=c,EmuBR=no");

@@ -49,12 +49,16 @@ namespace S7200sim
                     // Читаем данные с выхода потока процесса.
                     while (true)
                     {
-                        // Reading stops at end of stream or at the first empty line. Lines after
-                        // an empty line are never returned.
+                        // Reading stops at end of stream. Empty lines are skipped, so the whole
+                        // output is drained before the wait.
                         var output = tmpProcess.StandardOutput.ReadLine();
-                        if (string.IsNullOrEmpty(output))
+                        if (output == null)
                         {
                             break;
+                        }
+                        if (output.Length == 0)
+                        {
+                            continue;
                         }
                         // The array grows by one slot per line. The result is never null: it is
                         // empty when the process does not start or fails before printing.
@@ -94,6 +98,10 @@ namespace S7200sim
             // a non-string value or an empty value all give String.Empty.
             var rk = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\com0com");
             var install_dir = rk != null ? rk.GetValue("Install_Dir") as string : null;
+            if (rk != null)
+            {
+                rk.Close();
+            }
             if (!string.IsNullOrEmpty(install_dir))
             {
                 return install_dir;
