@@ -47,7 +47,7 @@ public class FormTests
             item.PerformClick();
     }
 
-    static void Trace(string message) => I.nb.TraceEvent(TraceEventType.Information, 0, message);
+    static void Trace(string message) => ProgramTrace.Source.TraceEvent(TraceEventType.Information, 0, message);
 
     [Fact]
     public void OutputFormShowsTracedLinesUntilStoppedOrClosed()
@@ -88,7 +88,7 @@ public class MainFormTests
             form.Show();
             var pair = Assert.Single(((ListView)form.Controls["pairsListView"]).Items.Cast<ListViewItem>());
             Assert.Equal(new[] { "5", "portname=COM15", "portname=COM16" }, pair.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text));
-            I.nb.TraceEvent(TraceEventType.Information, 0, "main");
+            ProgramTrace.Source.TraceEvent(TraceEventType.Information, 0, "main");
             Assert.Contains("main", form.OwnedForms.OfType<OutputForm>().Single().Controls["TextBox"].Text);
         }
     }

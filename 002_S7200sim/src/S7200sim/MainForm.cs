@@ -104,7 +104,7 @@ namespace S7200sim
         private static void Trace(TraceEventType type, string format, params object[] args)
         {
             // The listeners format only the TraceEvent(type, id, message) overload.
-            I.nb.TraceEvent(type, 0, string.Format(format, args));
+            ProgramTrace.Source.TraceEvent(type, 0, string.Format(format, args));
         }
 
         /// <summary>

@@ -39,7 +39,7 @@ namespace S7200sim
                 {
                     // Подписка на событие системы трассировки
                     OutputWindowTraceListener tmpOutputWindowTraceListener =
-                        I.nb.Listeners["OutputWindowListener"]
+                        ProgramTrace.Source.Listeners["OutputWindowListener"]
                             as OutputWindowTraceListener;
                     // The listener is looked up by the name "OutputWindowListener". The Start,
                     // Stop and closing handlers use the same key, and it must match the name the
@@ -122,7 +122,7 @@ namespace S7200sim
                 // Проверка о включении в трассировку выходных сообщений
                 // Подписка на событие системы трассировки
                 OutputWindowTraceListener tmpOutputWindowTraceListener =
-                    I.nb.Listeners["OutputWindowListener"]
+                    ProgramTrace.Source.Listeners["OutputWindowListener"]
                         as OutputWindowTraceListener;
                 if (tmpOutputWindowTraceListener != null)
                 {
@@ -157,7 +157,7 @@ namespace S7200sim
             {
                 // Отключение от события системы трассировки
                 OutputWindowTraceListener tmpOutputWindowTraceListener =
-                    I.nb.Listeners["OutputWindowListener"]
+                    ProgramTrace.Source.Listeners["OutputWindowListener"]
                         as OutputWindowTraceListener;
                 if (tmpOutputWindowTraceListener != null)
                 {
@@ -221,7 +221,7 @@ namespace S7200sim
             try
             {
                 OutputWindowTraceListener tmpOutputWindowTraceListener =
-                    I.nb.Listeners["OutputWindowListener"]
+                    ProgramTrace.Source.Listeners["OutputWindowListener"]
                         as OutputWindowTraceListener;
                 if (tmpOutputWindowTraceListener != null)
                 {
