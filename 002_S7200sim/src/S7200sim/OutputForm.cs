@@ -271,7 +271,7 @@ namespace S7200sim
             //
             this.StartToolStripButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
             resources.ApplyResources(this.StartToolStripButton, "StartToolStripButton");
-            this.StartToolStripButton.Image = global::S7200sim.Properties.a.Run;
+            this.StartToolStripButton.Image = global::S7200sim.Properties.Resources.Run;
             this.StartToolStripButton.Name = "StartToolStripButton";
             this.StartToolStripButton.Click += new System.EventHandler(this.StartToolStripButton_Click);
             //
@@ -279,14 +279,14 @@ namespace S7200sim
             //
             this.StopToolStripButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
             resources.ApplyResources(this.StopToolStripButton, "StopToolStripButton");
-            this.StopToolStripButton.Image = global::S7200sim.Properties.a.Stop;
+            this.StopToolStripButton.Image = global::S7200sim.Properties.Resources.Stop;
             this.StopToolStripButton.Name = "StopToolStripButton";
             this.StopToolStripButton.Click += new System.EventHandler(this.StopToolStripButton_Click);
             //
             // ClearToolStripButton
             //
             this.ClearToolStripButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.ClearToolStripButton.Image = global::S7200sim.Properties.a.delete;
+            this.ClearToolStripButton.Image = global::S7200sim.Properties.Resources.delete;
             resources.ApplyResources(this.ClearToolStripButton, "ClearToolStripButton");
             this.ClearToolStripButton.Name = "ClearToolStripButton";
             this.ClearToolStripButton.Click += new System.EventHandler(this.ClearToolStripButton_Click);
@@ -294,7 +294,7 @@ namespace S7200sim
             // ExportToolStripButton
             //
             this.ExportToolStripButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.ExportToolStripButton.Image = global::S7200sim.Properties.a.Export;
+            this.ExportToolStripButton.Image = global::S7200sim.Properties.Resources.Export;
             resources.ApplyResources(this.ExportToolStripButton, "ExportToolStripButton");
             this.ExportToolStripButton.Name = "ExportToolStripButton";
             this.ExportToolStripButton.Click += new System.EventHandler(this.ExportToolStripButton_Click);

@@ -7,7 +7,7 @@ namespace S7200sim.Properties {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class a {
+    internal class Resources {
         
         private static global::System.Resources.ResourceManager resourceMan;
         
@@ -17,7 +17,7 @@ namespace S7200sim.Properties {
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    resourceMan = new global::System.Resources.ResourceManager("S7200sim.Properties.a", typeof(a).Assembly);
+                    resourceMan = new global::System.Resources.ResourceManager("S7200sim.Properties.Resources", typeof(Resources).Assembly);
                 }
                 return resourceMan;
             }
