@@ -27,13 +27,11 @@ namespace LocalTracer
 		public CompileWinCCTraceListener()
             : base()
 		{
-			stopWatch = new Stopwatch();
 			stopWatch = Stopwatch.StartNew();
 		}
 
 		public CompileWinCCTraceListener(string Name): base(Name)
 		{
-			stopWatch = new Stopwatch();
 			stopWatch = Stopwatch.StartNew();
 		}
 

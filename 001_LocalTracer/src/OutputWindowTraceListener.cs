@@ -33,13 +33,11 @@ namespace LocalTracer
 		}
 		public OutputWindowTraceListener(): base()
 		{
-			stopWatch = new Stopwatch();
 			stopWatch = Stopwatch.StartNew();
 		}
 
 		public OutputWindowTraceListener(string Name): base(Name)
 		{
-			stopWatch = new Stopwatch();
 			stopWatch = Stopwatch.StartNew();
 		}
 
